@@ -147,7 +147,7 @@ public class carmv : MonoBehaviour {
     {
         rb.velocity = new Vector2(15f, rb.velocity.y);
         rb.transform.eulerAngles = new Vector3(rb.transform.eulerAngles.x, rb.transform.eulerAngles.y, rb.transform.eulerAngles.z - 1f);
-        adj = false;
+        adj = adj1 = false;
         ryes = true;
     }
     public void no()
@@ -160,7 +160,7 @@ public class carmv : MonoBehaviour {
     {
         rb.velocity = new Vector2(-15f, rb.velocity.y);
         rb.transform.eulerAngles = new Vector3(rb.transform.eulerAngles.x, rb.transform.eulerAngles.y, rb.transform.eulerAngles.z + 1f);
-        adj = false;
+        adj = adj1 = false;
         lyes = true;
     }
     public void reload()
