@@ -26,7 +26,7 @@ public class carmv : MonoBehaviour {
         asc = GetComponent<AudioSource>();
         wongame = false;
 
-        win.transform.GetComponent<BoxCollider2D>().enabled = true;
+        win.GetComponent<BoxCollider2D>().enabled = true;
 
         // Countdown steps run at 0, 2, 4 and 6 seconds; each step hides the previous marker, and
         // go enables driving.
@@ -39,7 +39,7 @@ public class carmv : MonoBehaviour {
     {
 
         // The camera follows only the car's height, 12 units ahead, with x and depth fixed.
-        cam.position = new Vector3(0.27f, (rb.position.y) + 12f, -36f);
+        cam.position = new Vector3(0.27f, rb.position.y + 12f, -36f);
         // Input is handled only after the countdown and before a crash; after a crash the car only
         // spins.
         if (!accident && start)
@@ -57,8 +57,8 @@ public class carmv : MonoBehaviour {
             }
             if (adj1)
             {
-                float zrot1 = Mathf.LerpAngle(rb.transform.eulerAngles.z, 0f, Time.deltaTime);
-                rb.transform.eulerAngles = new Vector3(rb.transform.eulerAngles.x, rb.transform.eulerAngles.y, zrot1);
+                float zrot = Mathf.LerpAngle(rb.transform.eulerAngles.z, 0f, Time.deltaTime);
+                rb.transform.eulerAngles = new Vector3(rb.transform.eulerAngles.x, rb.transform.eulerAngles.y, zrot);
             }
             if (ryes)
             {
