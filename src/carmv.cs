@@ -70,10 +70,9 @@ public class carmv : MonoBehaviour {
             }
 
             float vertical = Input.GetAxis("Vertical") * 30;
-            Vector2 vec = new Vector2(0, 1);
             if (Input.GetKey(KeyCode.UpArrow))
             {
-                rb.velocity = vec * vertical;
+                rb.velocity = Vector2.up * vertical;
             }
             if (Input.GetKey(KeyCode.Escape))
             {
@@ -82,7 +81,7 @@ public class carmv : MonoBehaviour {
 
             if (Input.GetKeyUp(KeyCode.UpArrow))
             {
-                rb.velocity = vec * vertical / 4f;
+                rb.velocity = Vector2.up * vertical / 4f;
                 Invoke("velzero", 4f);
             }
 
@@ -141,7 +140,7 @@ public class carmv : MonoBehaviour {
     }
     public void velzero()
     {
-        rb.velocity = new Vector2(0f, 0f);
+        rb.velocity = Vector2.zero;
     }
     public void rightyes()
     {

@@ -110,6 +110,7 @@ public class AudioSource : Component
 
 public record struct Vector2(float x, float y)
 {
+    public static readonly Vector2 zero, up = new(0, 1);
     public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
     public static Vector2 operator /(Vector2 a, float d) => new(a.x / d, a.y / d);
     public override string ToString() => $"({x:0.0}, {y:0.0})";
